@@ -15,19 +15,12 @@ namespace Zen.Barcode
     {
         public static BarcodeDraw GetSymbology(BarcodeSymbology symbology)
         {
-            return new BarcodeDraw(BarcodeFormat.CODE_128);
+            return new BarcodeDraw();
         }
     }
 
     public class BarcodeDraw
     {
-        private readonly BarcodeFormat _format;
-
-        internal BarcodeDraw(BarcodeFormat format)
-        {
-            _format = format;
-        }
-
         /// <summary>
         /// Draws the bars of text, maxBarHeight high, without the text itself.
         /// </summary>
@@ -35,7 +28,7 @@ namespace Zen.Barcode
         {
             BarcodeWriter writer = new BarcodeWriter
             {
-                Format = _format,
+                Format = BarcodeFormat.CODE_128,
                 Options = new EncodingOptions { Height = maxBarHeight, PureBarcode = true }
             };
             return writer.Write(text);

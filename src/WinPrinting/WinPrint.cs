@@ -186,7 +186,7 @@ namespace WinPrinting
             {
                 Image objLogo = Image.FromFile(_logo);
                 e.Graphics.DrawImage(objLogo, (intDocumentSize - objLogo.Width) / 2, y, objLogo.Width, objLogo.Height);
-                y += intOffset_Small;
+                y += Math.Max(objLogo.Height, intOffset_Small);
             }
 
             SizeF sz = e.Graphics.MeasureString("FOR AMUSEMENT ONLY", _printFontSmall);

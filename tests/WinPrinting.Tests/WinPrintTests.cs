@@ -91,14 +91,14 @@ namespace WinPrinting.Tests
         }
 
         [Fact]
-        public void Logo_PrintedOnlyWhenGiven()
+        public void Logo_PrintedOnlyWhenGiven_TextBelowIt()
         {
             string logo = Path.Combine(Path.GetTempPath(), "winprint-logo.png");
-            using (Bitmap bitmap = new Bitmap(40, 12))
+            using (Bitmap bitmap = new Bitmap(40, 60))
             {
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
-                    graphics.FillRectangle(Brushes.Black, 0, 0, 40, 12);
+                    graphics.FillRectangle(Brushes.Black, 0, 0, 40, 60);
                 }
                 bitmap.Save(logo, ImageFormat.Png);
             }
@@ -109,6 +109,8 @@ namespace WinPrinting.Tests
             Assert.Equal(1, withLogo.Images);
             Assert.Equal("FOR AMUSEMENT ONLY", withLogo.Lines[0]);
             Assert.Equal(0, withoutLogo.Images);
+            // Under Mono a page unit is one point in the PDF: the text starts the logo's 60 units lower.
+            Assert.Equal(60, Math.Round(withLogo.Top - withoutLogo.Top));
         }
 
         private static List<PrintItems> Items()
@@ -125,6 +127,7 @@ namespace WinPrinting.Tests
         {
             public string[] Lines;
             public int Images;
+            public double Top;
         }
 
         /// <summary>
@@ -149,7 +152,8 @@ namespace WinPrinting.Tests
             {
                 Lines = Run("pdftotext", "-layout \"" + pdf + "\" -").Split('\n')
                     .Select(line => Regex.Replace(line.Trim(), @"\s+", " ")).Where(line => line != "").ToArray(),
-                Images = Run("pdfimages", "-list \"" + pdf + "\"").Split('\n').Skip(2).Count(line => line.Trim() != "")
+                Images = Run("pdfimages", "-list \"" + pdf + "\"").Split('\n').Skip(2).Count(line => line.Trim() != ""),
+                Top = double.Parse(Regex.Match(Run("pdftotext", "-bbox \"" + pdf + "\" -"), "yMin=\"([0-9.]+)\"").Groups[1].Value, CultureInfo.InvariantCulture)
             };
         }
 
